@@ -37,6 +37,9 @@ public class PlayerControl : MonoBehaviour
 	{
 		// Setting up references.
         anim = GetComponent<Animator>();
+		groundCheck = transform.Find("groundCheck");
+		landAnimCheck = transform.Find("landAnimCheck");
+		useAudio = GetComponent<AudioSource>();
 	}
 
 
@@ -92,7 +95,6 @@ public class PlayerControl : MonoBehaviour
         {
             anim.SetTrigger("Jump");
 			rigidbody2D.AddForce(new Vector2(0f, jumpForce));
-            // useAudio is not assigned anywhere in this class.
             useAudio.Play();
 			jump = false;
         }
