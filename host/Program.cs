@@ -18,6 +18,7 @@ public class Game
     {
         this.screen = screen;
         Engine.Clear();
+        Input.Hold(0, 0, new string[0]);
         Engine.loadScene = Load;
         Load(scene);
         Engine.Frame();
