@@ -89,7 +89,7 @@ public class JobTests
         Assert.InRange(Numbers(first, "ducatsEarned .*\"(\\d+)\"")[0], 100000, 236748);
 
         Type("talk", "wait 53");
-        while (!Type("wait 0.1").Contains("music@1.00 x1")) { }
+        for (int steps = 0; !Type("wait 0.1").Contains("music@1.00 x1"); steps++) Assert.True(steps < 20, "the credits did not roll");
         Type("wait 26.5");
         Assert.InRange(Position("camera").y, -40.1f, -39.9f);
         Type("wait 26.5");
