@@ -158,7 +158,7 @@ namespace UnityEngine
     {
         // True when the segment crosses a collider whose object's layer is in the mask.
         public static bool Linecast(Vector2 start, Vector2 end, int layerMask) =>
-            Engine.Colliders().Any(c => (layerMask & (1 << c.gameObject.layer)) != 0 && Crosses(c, start, end));
+            Engine.Live<Collider>().Any(c => (layerMask & (1 << c.gameObject.layer)) != 0 && Crosses(c, start, end));
 
         private static bool Crosses(Collider c, Vector2 start, Vector2 end)
         {
