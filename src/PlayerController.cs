@@ -21,12 +21,21 @@ public class PlayerController : MonoBehaviour {
 
     [SerializeField]
     private GameObject killBox;
+
+    private bool slash;
     
 
 	// Use this for initialization
 	void Start () {
         anim = GetComponent<Animator>();
 	}
+
+    void Update()
+    {
+        // GetButtonDown is true for one frame only, so the press is kept for the next physics step.
+        if (Input.GetButtonDown("Slash"))
+            slash = true;
+    }
 
     void FixedUpdate()
     {
@@ -38,8 +47,7 @@ public class PlayerController : MonoBehaviour {
 	        // Cache the horizontal input.
             float h = Input.GetAxis("Horizontal");
             float v = Input.GetAxis("Vertical");
-             // GetButtonDown in FixedUpdate can miss presses on frames without a physics step.
-             bool attack = Input.GetButtonDown("Slash");
+             bool attack = slash;
              anim.SetBool("Slash", attack);
              if (attack)
              {
@@ -72,6 +80,7 @@ public class PlayerController : MonoBehaviour {
 		        // ... flip the player.
                 Flip();
         }
+        slash = false;
     }
 
     public void giveAgency()

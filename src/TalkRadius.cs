@@ -7,6 +7,7 @@ using UnityEngine;
 public class TalkRadius : MonoBehaviour {
 	
 	private bool canTalk;
+	private bool talk;
 	[SerializeField]
 	private GameObject talkHelper;
 	
@@ -17,7 +18,9 @@ public class TalkRadius : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		
+		// GetButtonDown is true for one frame only, so the press is kept for the next physics step.
+		if(Input.GetButtonDown("TalkButton") && canTalk)
+			talk = true;
 	}
 	
 	void OnTriggerEnter(Collider other){
@@ -30,14 +33,14 @@ public class TalkRadius : MonoBehaviour {
 	void OnTriggerExit(Collider other){
 		if(other.tag.Equals("TalkRadius")){
 			canTalk = false;
+			talk = false;
 			talkHelper.GetComponent<TextMesh>().renderer.enabled = false;
 		}
 	}
 	
 	void OnTriggerStay(Collider other){
-		// GetButtonDown is true for one frame only, and this check runs once per overlapping
-		// collider per physics step, so a press can be missed.
-		if(Input.GetButtonDown("TalkButton") && canTalk && other.tag.Equals("TalkRadius")){
+		if(talk && canTalk && other.tag.Equals("TalkRadius")){
+			talk = false;
 			other.gameObject.SendMessage("Talk");
 		}
 	}

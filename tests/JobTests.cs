@@ -122,9 +122,9 @@ public class JobTests
         Assert.Contains("hero at (0.50, 0.00, 0.50) sprite", Type("right 0.1"));
 
         string slash = Type("slash right 0.2");
-        Assert.Contains("hero at (0.60, 0.00, 0.50) sprite hero alpha 1.00 playing protag_slash [Idle] sound swing@1.00 x1", slash);
+        Assert.Contains("hero at (0.70, 0.00, 0.50) sprite hero alpha 1.00 playing protag_slash [Idle] sound swing@1.00 x1", slash);
         Assert.Contains("killBox at", slash);
-        InOrder(Type("wait 0.2"), "hero at \\(0.60, 0.00, 0.50\\) sprite hero alpha 1.00 \\[Idle\\]\n", "killBox hidden");
+        InOrder(Type("wait 0.2"), "hero at \\(0.70, 0.00, 0.50\\) sprite hero alpha 1.00 \\[Idle\\]\n", "killBox hidden");
     }
 
     [Fact]
@@ -176,7 +176,7 @@ public class JobTests
     public void SaveStationOffersSaveLoopsBackAndErases()
     {
         Start("Town");
-        Assert.Contains("\"Oh hey!\"", Type("right 4.8", "talk", "wait 0.5"));
+        Assert.Contains("\"Oh hey!\"", Type("right 4.8", "talk", "wait 0.52"));
         string offer = Type("wait 1.5", "right 1", "wait 0.5");
         Assert.Equal(24, Position("hero").x, 2);
         InOrder(offer, "\"Save your game\\?\"", "save at .* \"Save\"", "erase at .* \"Erase\"", "saveHighlight at");
