@@ -47,9 +47,8 @@ public class PlayerController : MonoBehaviour {
 	        // Cache the horizontal input.
             float h = Input.GetAxis("Horizontal");
             float v = Input.GetAxis("Vertical");
-             bool attack = slash;
-             anim.SetBool("Slash", attack);
-             if (attack)
+             anim.SetBool("Slash", slash);
+             if (slash)
              {
                 // Sound plays only when a slash starts, not on a press during a slash already in
                 // progress.
